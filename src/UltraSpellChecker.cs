@@ -27,7 +27,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 	/// A component that checks the spelling of text against a Hunspell dictionary, as the user
 	/// types in a TextBox or RichTextBox or through the spell-check dialog.
 	/// </summary>
-	[ ProvideProperty( "SpellCheckerSettings", typeof( TextBoxBase ) ) ]
+	[ ProvideProperty( "SpellCheckerSettings", typeof( Control ) ) ]
 	public class UltraSpellChecker : Component, IExtenderProvider
 	{
 		#region Constructors
@@ -465,7 +465,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 		private SpellCheckerEventManager eventManager;
 		private Hashtable targetImplementations = new Hashtable( );
 		private Hashtable settingsByTarget = new Hashtable( );
-		private Hashtable managersByTarget = new Hashtable( );
+		internal Hashtable managersByTarget = new Hashtable( );
 
 		#endregion // Data
 	}
