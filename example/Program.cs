@@ -30,7 +30,8 @@ static class Program
 		spellChecker.ContainingControl = form;
 		spellChecker.DictionaryFile = args.Length > 0 ? args[ 0 ] : "/usr/share/hunspell/en_US.dic";
 		spellChecker.UserDictionaryFile = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "user.dic" );
-		spellChecker.SetSpellCheckerSettings( textBox, new SpellCheckerSettings( true ) );
+		// once the text box has its window, which the as-you-type check posts its work to
+		form.Load += delegate { spellChecker.SetSpellCheckerSettings( textBox, new SpellCheckerSettings( true ) ); };
 		spellChecker.NoErrorsFound += delegate { MessageBox.Show( form, "No spelling errors were found.", form.Text ); };
 
 		asYouType.CheckedChanged += delegate

@@ -164,21 +164,18 @@ public class DialogTests
 		this.textBox.Text = text;
 		bool noErrorsFound = false;
 		this.spellChecker.NoErrorsFound += ( sender, e ) => noErrorsFound = e.SpellCheckTarget == this.textBox;
-		Assert.Equal( DialogResult.None, this.Check( dialog => Assert.True( false, "shown" ) ) );
+		Assert.Equal( DialogResult.None, this.Check( dialog => Assert.Fail( "shown" ) ) );
 		Assert.True( noErrorsFound );
 	}
 
 	class CustomDialog : SpellCheckDialogBase
 	{
-		public int Shown;
-
 		public CustomDialog( object target, UltraSpellChecker spellChecker ) : base( target, spellChecker )
 		{
 		}
 
 		protected override void OnCurrentErrorIndexChanged( )
 		{
-			this.Shown++;
 			this.Text = this.Errors[ this.CurrentErrorIndex ].CheckedWord + " of " + this.Errors.Count;
 		}
 	}
