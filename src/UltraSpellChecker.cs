@@ -82,8 +82,9 @@ namespace Infragistics.Win.UltraWinSpellChecker
 				{
 					foreach ( string line in File.ReadAllLines( value ) )
 					{
-						if ( line.Trim( ).Length > 0 )
-							this.userDictionary.Add( line.Trim( ) );
+						string word = line.Trim( );
+						if ( word.Length > 0 )
+							this.userDictionary.Add( word );
 					}
 				}
 			}
