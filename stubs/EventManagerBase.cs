@@ -1,5 +1,5 @@
-// Stand-in for Infragistics.Shared.EventManagerBase of an outside library that is not available
-// here: per-event enabled flags, an all-events flag and in-progress counters.
+// Stand-in for the outside library's EventManagerBase: per-event enabled flags, an all-events flag
+// and in-progress counters.
 namespace Infragistics.Shared
 {
 	/// <summary>

@@ -1,4 +1,5 @@
-// Stand-in for Infragistics.Win.IOwnedForm of an outside library that is not available here.
+// Stand-in for the outside library's IOwnedForm: the interface of a form that names its owner
+// control.
 using System.Windows.Forms;
 
 namespace Infragistics.Win

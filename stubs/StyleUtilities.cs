@@ -1,5 +1,5 @@
-// Plain stand-in for Infragistics.Win.AppStyling.StyleUtilities, the entry of an application
-// styling engine that is not rebuilt here: the settings reach it and change nothing on screen.
+// Plain stand-in for the outside library's StyleUtilities, the entry of an application styling
+// engine that is not rebuilt here: the settings reach it and change nothing on screen.
 using System.Windows.Forms;
 
 namespace Infragistics.Win.AppStyling

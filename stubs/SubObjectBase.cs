@@ -1,5 +1,5 @@
-// Stand-in for Infragistics.Shared.SubObjectBase of an outside library that is not available
-// here: only the base class that the settings derive from.
+// Stand-in for the outside library's SubObjectBase: only the base class that the settings derive
+// from.
 namespace Infragistics.Shared
 {
 	/// <summary>
