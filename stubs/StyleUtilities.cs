@@ -1,5 +1,5 @@
-// Plain stand-in for the outside library's StyleUtilities, the entry of an application styling
-// engine that is not rebuilt here: the settings reach it and change nothing on screen.
+// Stand-in for the outside library's StyleUtilities: the entry of an application styling engine
+// that is not rebuilt here; the settings reach it and change nothing on screen.
 using System.Windows.Forms;
 
 namespace Infragistics.Win.AppStyling
