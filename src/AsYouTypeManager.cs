@@ -99,7 +99,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 		private bool createdInternally;
 		
 		/// <summary>
-		/// True if a thread is polling for the spell checking delay to ellapse.
+		/// True from the request that starts a polling thread until the spell checking delay ellapses.
 		/// </summary>
 		private bool pollingForSpellCheckingDelayEllapsed;
 
@@ -286,6 +286,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 				{
 					return;
 				}
+				this.pollingForSpellCheckingDelayEllapsed = true;
 			}
 			// One polling thread serves a whole burst of requests.
 			Thread pollionThread = new Thread( new ThreadStart( this.PollForSpellCheckingDelayEllapsed ) );
@@ -456,10 +457,13 @@ namespace Infragistics.Win.UltraWinSpellChecker
 			Thread.Sleep( 200 );
 			
 			// marshal to main thread
-			Form frm = this.spellCheckTargetImplementation.Control.FindForm( );
-			// spellCheckee_Scrolled paints the control, so the call is marshalled to the form's UI
-			// thread.
-			frm.Invoke( new ScrolledEventHandler( spellCheckee_Scrolled ), new object[] { this, new ScrolledEventArgs( Orientation.Vertical, false ) } );
+			Control control = this.spellCheckTargetImplementation.Control;
+			// spellCheckee_Scrolled paints the control, so the call is marshalled to the control's
+			// UI thread, unless the control has lost its window during the sleep. It ends the scroll.
+			if ( control.IsHandleCreated )
+			{
+				control.BeginInvoke( new ScrolledEventHandler( spellCheckee_Scrolled ), new object[] { this, new ScrolledEventArgs( Orientation.Vertical, true ) } );
+			}
 		}
 		
 		/// <summary>
@@ -560,6 +564,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 			if ( this.underlinesImage != null )
 			{
 				this.underlinesImage.Dispose( );
+				this.underlinesImage = null;
 			}
 
 			this.underlinedErrors.Clear( );
@@ -718,8 +723,6 @@ namespace Infragistics.Win.UltraWinSpellChecker
 		/// </summary>
 		private void PollForSpellCheckingDelayEllapsed()
 		{
-			this.pollingForSpellCheckingDelayEllapsed = true;
-
 			while ( true )
 			{
 				lock ( this.pollingSynchLock )

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinSpellChecker;
@@ -80,8 +81,15 @@ public class AsYouTypeTests
 
 			spellChecker.GetSpellCheckerSettings( textBox ).Enabled = false;
 			Assert.Empty( manager.UnderlinedErrors );
+			manager.Refresh( );
 			Pump( ( ) => false );
 			Assert.Equal( 0, RedPixelsUnder( textBox, 14, 18 ) );
+
+			// a wheel turn whose form closes before the scroll's delayed repaint
+			spellChecker.GetSpellCheckerSettings( textBox ).Enabled = true;
+			typeof( Control ).GetMethod( "OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( textBox, new object[] { new MouseEventArgs( MouseButtons.None, 0, 1, 1, -120 ) } );
+			form.Close( );
+			Thread.Sleep( 400 );
 		}
 	}
 
