@@ -507,6 +507,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 			this.spellCheckTargetImplementation.Control.Leave += new EventHandler( this.spellCheckee_Leave );
 			this.spellCheckTargetImplementation.Control.FontChanged += new EventHandler( this.spellCheckee_FormatChanged );
 			this.spellCheckTargetImplementation.Control.Resize += new EventHandler( this.spellCheckee_Resize );
+			this.spellCheckTargetImplementation.Control.HandleCreated += new EventHandler( this.spellCheckee_HandleCreated );
 
 			// update stored text
 			this.lastSpellCheckedText = string.Empty;
@@ -581,6 +582,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 			this.spellCheckTargetImplementation.Control.Leave -= new EventHandler( this.spellCheckee_Leave );
 			this.spellCheckTargetImplementation.Control.FontChanged -= new EventHandler( this.spellCheckee_FormatChanged );
 			this.spellCheckTargetImplementation.Control.Resize -= new EventHandler( this.spellCheckee_Resize );
+			this.spellCheckTargetImplementation.Control.HandleCreated -= new EventHandler( this.spellCheckee_HandleCreated );
 			
 			// remove underlines
 			this.spellCheckTargetImplementation.Control.Refresh( );
@@ -744,10 +746,11 @@ namespace Infragistics.Win.UltraWinSpellChecker
 			// spell check delay ellapsed
 
 			// need to switch back to ui thread before doing this
-			if ( !this.spellCheckTargetImplementation.Control.IsDisposed )
+			if ( this.spellCheckTargetImplementation.Control.IsHandleCreated )
 			{
 				// The check runs on the UI thread because it reads and paints the control.
-				// BeginInvoke does not block this worker thread.
+				// BeginInvoke does not block this worker thread. It needs the control's window,
+				// so a control without one is checked once its window is created.
 				this.spellCheckTargetImplementation.Control.BeginInvoke( new MethodInvoker( this.SpellCheckNewText ) );
 			}
 		}
@@ -1053,6 +1056,16 @@ namespace Infragistics.Win.UltraWinSpellChecker
 		private void spellCheckee_FormatChanged( object sender, EventArgs e )
 		{
 			this.FullPaint( true );
+		}
+
+		/// <summary>
+		/// Queues up a spell check of text set before the control had a window.
+		/// </summary>
+		/// <param name="sender">Spell check target</param>
+		/// <param name="e">Ignored</param>
+		private void spellCheckee_HandleCreated( object sender, EventArgs e )
+		{
+			this.PostSpellCheckRequest( );
 		}
 
 		/// <summary>
