@@ -841,13 +841,13 @@ namespace Infragistics.Win.UltraWinSpellChecker
 				TextChangeInfo changeInfo = TextChangeInfo.GetChange( newText, this.lastSpellCheckedText );
 
 				// check if the user is currently typing a word
-				int firstErrorIndex = this.spellCheckTargetImplementation.SelectionStart;
-				UnderlinedError errorAtCaret = this.GetErrorAtCharIndex( firstErrorIndex );
+				int caretIndex = this.spellCheckTargetImplementation.SelectionStart;
+				UnderlinedError errorAtCaret = this.GetErrorAtCharIndex( caretIndex );
 				if ( errorAtCaret == null )
 				{
 					// if the character left of the caret is also in an error
 					// then the user just finished typing a word
-					errorAtCaret = this.GetErrorAtCharIndex( firstErrorIndex - 1 );
+					errorAtCaret = this.GetErrorAtCharIndex( caretIndex - 1 );
 				}
 
 				// extend the indices to encompass the words that were changed
@@ -870,7 +870,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 					// word exclude it until the user is finished editing
 					if ( errorAtCaret == null && this.spellCheckTargetImplementation.Control.Focused )
 					{
-						indexInExcludedWord = firstErrorIndex;
+						indexInExcludedWord = caretIndex;
 					}		
 
 					// spell check the text between the underlines
