@@ -896,19 +896,19 @@ namespace Infragistics.Win.UltraWinSpellChecker
 			ErrorCollection errors = this.spellChecker.CheckNewText( newText, 
 				changeInfo, this.spellCheckTarget );
 
-			int textlengthBeforeReplace = 0;
+			int replacementLengthChange = 0;
 
 			// display them
 			foreach ( Error error in errors )
 			{
-				// textlengthBeforeReplace is the net length change from earlier replacements in
+				// replacementLengthChange is the net length change from earlier replacements in
 				// this pass. For example, replacing a 4-character word with a 5-character one
 				// shifts every following error by +1.
-				error.StartIndex += textlengthBeforeReplace;
+				error.StartIndex += replacementLengthChange;
 
 				// don't gray out misspellings in words that are being typed
-				if ( error.ContainsIndex( indexInExcludedWord + textlengthBeforeReplace ) ||
-					error.ContainsIndex( indexInExcludedWord + textlengthBeforeReplace - 1 ) )
+				if ( error.ContainsIndex( indexInExcludedWord + replacementLengthChange ) ||
+					error.ContainsIndex( indexInExcludedWord + replacementLengthChange - 1 ) )
 				{
 					// Only the last matching error is kept as excluded.
 					this.excludedError = error;
@@ -926,7 +926,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 				{
 					// fix misspelling
 					this.spellCheckTargetImplementation.Replace( error.StartIndex, error.CheckedWord.Length, spellErrorArgs.ReplaceWord );
-					textlengthBeforeReplace += spellErrorArgs.ReplaceWord.Length - error.CheckedWord.Length;
+					replacementLengthChange += spellErrorArgs.ReplaceWord.Length - error.CheckedWord.Length;
 				}
 				else
 				{
