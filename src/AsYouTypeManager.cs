@@ -289,8 +289,8 @@ namespace Infragistics.Win.UltraWinSpellChecker
 				this.pollingForSpellCheckingDelayEllapsed = true;
 			}
 			// One polling thread serves a whole burst of requests.
-			Thread pollionThread = new Thread( new ThreadStart( this.PollForSpellCheckingDelayEllapsed ) );
-			pollionThread.Start( );
+			Thread pollingThread = new Thread( new ThreadStart( this.PollForSpellCheckingDelayEllapsed ) );
+			pollingThread.Start( );
 		}
 
 		/// <summary>
@@ -652,9 +652,9 @@ namespace Infragistics.Win.UltraWinSpellChecker
 
 					// Iteration begins at the first underline at or after the first visible
 					// character, again relying on StartIndex order.
-					for ( int firstVisibleUnderlineIndex = this.GetFirstVisibleUnderlineIndex( ); firstVisibleUnderlineIndex < this.underlinedErrors.Count; firstVisibleUnderlineIndex++ )
+					for ( int underlineIndex = this.GetFirstVisibleUnderlineIndex( ); underlineIndex < this.underlinedErrors.Count; underlineIndex++ )
 					{
-						UnderlinedError error = this.underlinedErrors[ firstVisibleUnderlineIndex ];
+						UnderlinedError error = this.underlinedErrors[ underlineIndex ];
 
 						// determine where the symbol should be drawn
 						Point start = this.spellCheckTargetImplementation.GetPointFromCharIndex( error.Error.StartIndex );
