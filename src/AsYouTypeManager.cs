@@ -410,7 +410,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 		#region private methods
 
 		/// <summary>
-		/// Checks if the user has left the excluded means, and if so
+		/// Checks if the user has left the excluded word, and if so
 		/// adds an underlined error for it.
 		/// </summary>
 		private void AddExcludedErrorIfUserHasLeftIt( )
@@ -1244,7 +1244,7 @@ namespace Infragistics.Win.UltraWinSpellChecker
 		}
 		#endregion
 		
-		#region UnderlinesManager Properties
+		#region public properties
 
 		/// <summary>
 		/// Gets or sets whether the AsYouTypeManager is enabled.
